@@ -71,7 +71,8 @@ public static class Engine
         foreach (var body in bodies.Where(b => !b.isKinematic))
         {
             var box = body.gameObject.GetComponent<BoxCollider2D>();
-            foreach (var other in boxes.Where(o => box != null && o != box))
+            if (box == null) continue;
+            foreach (var other in boxes.Where(o => o != box))
             {
                 Vector3 d = body.transform.position - other.transform.position;
                 float overX = (box.size.x + other.size.x) / 2 - Math.Abs(d.x);
